@@ -83,9 +83,9 @@ public class OutroVisuals : MonoBehaviour
             FinishIntro();
         }
 
-        // Set only after FinishIntro hides the outro, so the same InteractP1 press that hides it
-        // does not also load the start screen in that frame.
-        if (canGoToStart)
+        // Set only after FinishIntro hides the outro; the else keeps the same InteractP1 press that
+        // hides it from also loading the start screen in that frame.
+        else if (canGoToStart)
         {
             BackToMainButton();
         }

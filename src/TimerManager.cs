@@ -65,7 +65,7 @@ public class TimerManager : MonoBehaviour
         // The outro and scores are moved to the top of the sibling order so they draw behind later
         // siblings.
         newOutro.transform.SetAsFirstSibling();
-        newOutro.GetComponent<OutroVisuals>().SetOutroScene(goodOutro);
+        newOutro.GetComponent<OutroVisuals>().SetOutroScene(!goodOutro);
         scoreSpawner.transform.SetAsFirstSibling();
         LoadScores();
     }
@@ -83,7 +83,7 @@ public class TimerManager : MonoBehaviour
             {
                 // A flammable item disposed in the fireplace counts only as burned, not as
                 // evacuated.
-                if(interaction.ObjectType == Interactions.EInteractableType.Flammable && interaction.Location == "Fireplace")
+                if(interaction.ObjectType.HasFlag(Interactions.EInteractableType.Flammable) && interaction.Location == "Fireplace")
                 {
                     amounts[0]++;
                 }
@@ -96,7 +96,7 @@ public class TimerManager : MonoBehaviour
             {
                 amounts[1]++;
             }
-            if (interaction.Interaction == Interactions.EInteractionType.EmptyBucket && interaction.ObjectType == Interactions.EInteractableType.Liquid && interaction.Location == "Plants")
+            if (interaction.Interaction == Interactions.EInteractionType.EmptyBucket && interaction.ObjectType.HasFlag(Interactions.EInteractableType.Liquid) && interaction.Location == "Plants")
             {
                 amounts[3]++;
             }

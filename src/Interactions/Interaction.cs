@@ -6,6 +6,7 @@ namespace Interactions
 	public enum EInteractionType
 	{
 		NoInteraction,
+		Undefined = NoInteraction,
 		DisposeTrash,
 		EmptyBucket,
 		FillBucket,
@@ -20,6 +21,8 @@ namespace Interactions
 	[Flags]
 	public enum EInteractableType
 	{
+		None = 0,
+		Undefined = None,
 		Solid = 1 << 0,
 		Garbage = 1 << 1,
 		Liquid = 1 << 2,
