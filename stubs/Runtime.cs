@@ -1,5 +1,5 @@
 // Engine stand-in, not Unity: time, input set by the host, log, data path, JSON, scene loading and
-// the attributes that the scripts use.
+// the engine attributes that the scripts use.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -118,21 +118,5 @@ namespace UnityEngine.SceneManagement
         /// Loads at the end of the frame.
         /// </summary>
         public static void LoadScene(string a_SceneName) => Host.RequestScene(a_SceneName);
-    }
-}
-
-namespace Sirenix.OdinInspector
-{
-    /// <summary>
-    /// Stand-in for the editor add-on's attributes: they only mark inspector buttons.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class ButtonAttribute : System.Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class EnumToggleButtonsAttribute : System.Attribute
-    {
     }
 }
