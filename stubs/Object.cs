@@ -33,34 +33,35 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T a_Original, Vector3 a_Position, Quaternion a_Rotation) where T : Object
         {
-            T copy = Instantiate(a_Original, null, false);
-            (copy as GameObject).transform.position = a_Position;
-            (copy as GameObject).transform.rotation = a_Rotation;
-            Host.Wake(copy as GameObject);
-            return copy;
+            GameObject copy = Copy(a_Original as GameObject, null);
+            copy.transform.position = a_Position;
+            copy.transform.rotation = a_Rotation;
+            Host.Wake(copy);
+            return copy as T;
         }
 
-        public static T Instantiate<T>(T a_Original, Transform a_Parent) where T : Object => Instantiate(a_Original, a_Parent, true);
+        public static T Instantiate<T>(T a_Original, Transform a_Parent) where T : Object
+        {
+            GameObject copy = Copy(a_Original as GameObject, a_Parent);
+            Host.Wake(copy);
+            return copy as T;
+        }
 
         /// <summary>
         /// Copies the hierarchy of a GameObject: new components, then their serialized fields, with
-        /// references into the original pointed at the copy.
+        /// references into the original pointed at the copy. Awake is left to the caller.
         /// </summary>
-        private static T Instantiate<T>(T a_Original, Transform a_Parent, bool a_Wake) where T : Object
+        private static GameObject Copy(GameObject a_Original, Transform a_Parent)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject copy = CopyTree(a_Original as GameObject, map);
+            GameObject copy = CopyTree(a_Original, map);
             copy.name = a_Original.name + "(Clone)";
             foreach (KeyValuePair<object, object> pair in map.ToList())
             {
                 CopyFields(pair.Key, pair.Value, map);
             }
             copy.transform.SetParent(a_Parent, false);
-            if (a_Wake)
-            {
-                Host.Wake(copy);
-            }
-            return copy as T;
+            return copy;
         }
 
         private static GameObject CopyTree(GameObject a_Original, Dictionary<object, object> a_Map)
