@@ -88,7 +88,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints each active object in hierarchy order with its position and what it shows.
+    /// Prints each active object in hierarchy order with its position, which way it faces when turned, and what it shows.
     /// </summary>
     private static void Show()
     {
@@ -101,6 +101,8 @@ public static class Program
             }
             Vector3 position = shown.transform.position;
             string line = new string(' ', depth * 2) + shown.name + FormattableString.Invariant($" ({position.x:0.##}, {position.y:0.##}, {position.z:0.##})");
+            Vector3 forward = shown.transform.forward;
+            line += shown.transform.rotation.Equals(Quaternion.identity) ? "" : FormattableString.Invariant($" facing ({forward.x:0.##}, {forward.y:0.##}, {forward.z:0.##})");
             Text text = shown.GetComponent<Text>();
             Image image = shown.GetComponent<Image>();
             SpriteRenderer sprite = shown.GetComponent<SpriteRenderer>();

@@ -151,6 +151,7 @@ public class JobTests : Play
         var mopBar = Find<UIFloatingInfo>("Mop/Info");
         Run("axis XP1 1", "wait 0.38", "axis XP1 0", "hold InteractP1", "wait 1");
         Assert.InRange(mopBar.FillValue, 0.4f, 0.6f);
+        Assert.Equal(1, mopBar.transform.forward.y, 3);
         Run("wait 1.2", "release InteractP1");
         Assert.True(mop.HasCharge);
         Assert.Equal(1, mopBar.FillValue);

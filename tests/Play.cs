@@ -35,6 +35,8 @@ public abstract class Play : IDisposable
         }
         Host.RegisterScene("Empty", () => { });
         Host.LoadScene("Empty");
+        // One frame, so that no input held by an earlier test counts as held before.
+        Host.Step();
     }
 
     public void Dispose() => Console.SetOut(m_Console);
