@@ -99,10 +99,8 @@ public static class Program
             {
                 ++depth;
             }
-            Vector3 position = shown.transform.position;
-            string line = new string(' ', depth * 2) + shown.name + FormattableString.Invariant($" ({position.x:0.##}, {position.y:0.##}, {position.z:0.##})");
-            Vector3 forward = shown.transform.forward;
-            line += shown.transform.rotation.Equals(Quaternion.identity) ? "" : FormattableString.Invariant($" facing ({forward.x:0.##}, {forward.y:0.##}, {forward.z:0.##})");
+            string line = new string(' ', depth * 2) + shown.name + " " + Rounded(shown.transform.position);
+            line += shown.transform.rotation.Equals(Quaternion.identity) ? "" : " facing " + Rounded(shown.transform.forward);
             Text text = shown.GetComponent<Text>();
             Image image = shown.GetComponent<Image>();
             SpriteRenderer sprite = shown.GetComponent<SpriteRenderer>();
@@ -112,6 +110,8 @@ public static class Program
             Console.WriteLine(line);
         }
     }
+
+    private static string Rounded(Vector3 a_Vector) => FormattableString.Invariant($"({a_Vector.x:0.##}, {a_Vector.y:0.##}, {a_Vector.z:0.##})");
 
     private static string NameOf(Sprite a_Sprite) => a_Sprite == null ? "none" : "\"" + a_Sprite.name + "\"";
 }
