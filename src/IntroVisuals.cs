@@ -141,7 +141,7 @@ public class IntroVisuals : MonoBehaviour
         isWriting = true;
         sectionStarted = Time.time;
         BreakText(activeSection);
-        totalSeconds = lettersPerSecond * subString.Count;
+        totalSeconds = subString.Count / lettersPerSecond;
         motherVisuals.sprite = sections[activeSection].motherImage;
     }
 
@@ -150,7 +150,7 @@ public class IntroVisuals : MonoBehaviour
         // Only player one's interact button leaves the intro.
         if (Input.GetButtonDown("InteractP1"))
         {
-            SceneManager.LoadScene("Game_Scene");
+            SceneManager.LoadScene(sceneToLoad);
             Debug.Log("LOAD NEXT SCENE");
         }
     }

@@ -170,8 +170,7 @@ public class OutroVisuals : MonoBehaviour
         isWriting = true;
         sectionStarted = Time.time;
         BreakText(activeSection);
-        // Holds letters-per-second times letter count, not seconds; nothing shown reads it.
-        totalSeconds = lettersPerSecond * subString.Count;
+        totalSeconds = subString.Count / lettersPerSecond;
         motherVisuals.sprite = sections[activeSection].motherImage;
     }
 
@@ -193,7 +192,7 @@ public class OutroVisuals : MonoBehaviour
     {
         if (Input.GetButtonDown("InteractP1"))
         {
-            SceneManager.LoadScene("StartScreen");
+            SceneManager.LoadScene(sceneToLoad);
         }
     }
 

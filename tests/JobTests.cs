@@ -146,13 +146,20 @@ public class JobTests : Play
     [Fact]
     public void TheMopSoaksThePuddleFillsTheBucketAndTheBucketEmptiesOnThePlants()
     {
-        Run("load Game_Scene", "axis XP1 1", "wait 2.78", "axis XP1 0", "press InteractP1");
+        Run("load Game_Scene");
+        // A second bucket across the path from the plants, for the last throw.
+        Object.Instantiate(Find("Bucket"), new Vector3(24, 0, -3), Quaternion.identity);
+        Run("axis XP1 1", "wait 2.78", "axis XP1 0", "press InteractP1");
         var mop = Find<ToolMop>("Mop");
         var mopBar = Find<UIFloatingInfo>("Mop/Info");
         Run("axis XP1 1", "wait 0.38", "axis XP1 0", "hold InteractP1", "wait 1");
         Assert.InRange(mopBar.FillValue, 0.4f, 0.6f);
         Assert.Equal(1, mopBar.transform.forward.y, 3);
-        Run("wait 1.2", "release InteractP1");
+        // Walking off the puddle with interact still held stops the mopping.
+        Run("axis XP1 -1", "wait 0.38", "axis XP1 0", "wait 1.2");
+        Assert.False(mop.HasCharge);
+        Assert.NotNull(Find("Puddle"));
+        Run("axis XP1 1", "wait 0.38", "axis XP1 0", "wait 2.2", "release InteractP1");
         Assert.True(mop.HasCharge);
         Assert.Equal(1, mopBar.FillValue);
         Assert.Null(Find("Puddle"));
@@ -172,6 +179,12 @@ public class JobTests : Play
         Assert.Equal((EInteractionType.EmptyBucket, "Plants"), (emptied.Interaction, emptied.Location));
         Assert.True(emptied.ObjectType.HasFlag(EInteractableType.Liquid));
         Assert.True(Find<MopBucket>("Bucket").IsEmpty());
+
+        // A bucket is flagged Mop but has no mop: thrown at the second bucket, it only lands.
+        count = Tasks.allInteractions.Count;
+        Run("axis YP1 -1", "axis YP1 0", "hold ThrowP1", "wait 0.5", "release ThrowP1", "wait 1");
+        Assert.Equal(0, Find<Rigidbody>("Bucket").velocity.magnitude);
+        Assert.Equal(count, Tasks.allInteractions.Count);
     }
 
     [Fact]

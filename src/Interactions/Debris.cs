@@ -28,9 +28,10 @@ namespace Interactions
             // While attached, physics and collision are off so the piece rides with the ball.
             m_Rigidbody.isKinematic = true;
             m_Collider.enabled = false;
-            // Parents without keeping world position; localPosition is set straight afterwards.
+            // Parents without keeping world position; the world-space offset from the ball is
+            // applied straight afterwards.
             transform.SetParent(a_DebrisBall.transform, false);
-            transform.localPosition = a_DeltaPosition;
+            transform.position = a_DebrisBall.transform.position + a_DeltaPosition;
             m_AttachedToBall = a_DebrisBall;
         }
 

@@ -43,7 +43,8 @@ namespace Interactions
             {
                 // Checked only after the type test, so objects without the Mop flag never reach
                 // the ToolMop lookup.
-                parentCheck = a_Object.GetComponent<ToolMop>().HasCharge;
+                ToolMop mop = a_Object.GetComponent<ToolMop>();
+                parentCheck = mop != null && mop.HasCharge;
             }
             return parentCheck;
         }

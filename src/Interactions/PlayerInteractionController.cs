@@ -120,15 +120,15 @@ namespace Interactions
 				var interaction = FindPossibleInteraction(transform.position, transform.forward, m_DummyPlayerInteractable,
 					m_InteractionRangeWithAngleCheck, m_InteractionRangeWithAngleCheck);
 
+				// A fresh press clears the latch, so each press may start on any object.
+				if (m_Input.InteractButton.JustPressed)
+				{
+					m_HasInteractedWithObjectDuringInteractPress = null;
+				}
+
 				if (interaction != null)
 				{
 					interaction.NotifyPossibleInteraction();
-
-					// A fresh press clears the latch, so each press may start on any object.
-					if (m_Input.InteractButton.JustPressed)
-					{
-						m_HasInteractedWithObjectDuringInteractPress = null;
-					}
 
 					if (m_Input.InteractButton.IsDown)
 					{

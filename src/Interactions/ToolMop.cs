@@ -23,7 +23,7 @@ namespace Interactions
 		/// A frame countdown. PerformInteraction sets it back to 2 each frame, so mopping stops and
 		/// its progress resets one frame after the player stops interacting.
 		/// </summary>
-		private int m_CurrentMoppingTimer = 2;
+		private int m_CurrentMoppingTimer = 0;
 		private float m_CurrentMoppingTime = 0.0f;
 
 		private bool m_IsHoldingLiquidCharge;
@@ -83,9 +83,12 @@ namespace Interactions
 			// called.
 			if (!m_IsHoldingLiquidCharge)
 			{
-				if (m_CurrentlyMoppingLiquid == null)
+				// Looked up on every call, so a mop moved off its liquid stops mopping it.
+				MopableLiquid foundLiquid = FindLiquid(a_InteractionPosition);
+				if (m_CurrentlyMoppingLiquid != foundLiquid)
 				{
-					m_CurrentlyMoppingLiquid = FindLiquid(a_InteractionPosition);
+					m_CurrentlyMoppingLiquid = foundLiquid;
+					m_CurrentMoppingTime = 0.0f;
 				}
 
 				if (m_CurrentlyMoppingLiquid != null)
