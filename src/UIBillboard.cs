@@ -17,8 +17,6 @@ public class UIBillboard : MonoBehaviour
     void Update()
     {
         Vector3 lookAtDirection = Vector3.up;
-        // This value is computed but never read.
-        var midDirection = Vector3.Cross(Vector3.forward, lookAtDirection);
         Vector3 upDirection = m_mainCam.transform.up;
 
         transform.rotation = Quaternion.LookRotation(lookAtDirection, upDirection);

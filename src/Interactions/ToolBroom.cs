@@ -106,8 +106,7 @@ namespace Interactions
 				// counts as zero, so a ball rolling backwards is always pushed.
 				if (Mathf.Max(0, Vector3.Dot(ball.velocity, a_InteractionDirection)) < m_BallPushMaxSpeed)
 				{
-					float ballMassDot = 1.0f;
-					ball.AddForce(a_InteractionDirection * (m_BallPushAcceleration * ballMassDot), ForceMode.Acceleration);
+					ball.AddForce(a_InteractionDirection * m_BallPushAcceleration, ForceMode.Acceleration);
 				}
 
 				hasInteractedWithBall = true;
