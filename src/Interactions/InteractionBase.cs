@@ -36,7 +36,7 @@ namespace Interactions
         public virtual bool CanInteractWith(EInteractableType a_Type, Interactable a_Object)
         {
             return (a_Type & InclusiveTypes) == InclusiveTypes
-                && (a_Type & ExclusiveTypes) == 0;
+                && (a_Type & ExclusiveTypes) == EInteractableType.None;
         }
 
         public virtual void PerformInteraction(Interactable a_Interactable)
@@ -51,7 +51,7 @@ namespace Interactions
         public virtual EInteractableType GetAdditionalInteractableTypes(Interactable a_Interactable)
         {
             // Allows for additional interactable tags to be used when performing the interaction
-            return 0;
+            return EInteractableType.None;
         }
 
         /// <summary>

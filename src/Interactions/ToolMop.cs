@@ -135,7 +135,7 @@ namespace Interactions
 		public void ClearHeldCharge()
 		{
 			m_IsHoldingLiquidCharge = false;
-			m_HeldLiquidProperties = 0;
+			m_HeldLiquidProperties = EInteractableType.None;
 		}
 	}
 }
