@@ -119,7 +119,7 @@ public class TaskListObject : MonoBehaviour
     public void CheckTaskProgress()
     {
         // Amount of zero gives NaN or infinity before the clamp.
-        float progress = (float)taskData.taskProgress / (float)taskData.Amount;
+        float progress = (float)taskData.taskProgress / taskData.Amount;
         progress = Mathf.Clamp(progress, 0f, 1f);
         loadBarFiller.fillAmount = progress;
         progressText.text = taskData.taskProgress +"/"+taskData.Amount;

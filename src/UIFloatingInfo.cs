@@ -47,7 +47,7 @@ public class UIFloatingInfo : MonoBehaviour
 		// One section needs no separators; for n sections, n minus 1 separators are placed.
 		if (m_sections > 1)
 		{
-			float length = 100.0f / (float)m_sections;
+			float length = 100.0f / m_sections;
 			for (int i = 1; i < m_sections; i++)
 			{
 				GameObject separatorObj = Instantiate<GameObject>(m_separatorPrefab, m_barObject.transform);
